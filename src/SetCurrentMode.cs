@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SetCurrentMode : MonoBehaviour
+{
+    public ValueInt Mode;
+
+	public void OnSetMode()
+    {
+        // The current experience must be a WheelchairExperience, or the cast yields null.
+        var wc = SingletonBehaviour<DrariZoApp>.Instance.CurrentExperience as WheelchairExperience;
+        wc.SetMode(Mode);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HelpButtonManager : SingletonBehaviour<HelpButtonManager>
+{
+    public GameObject HelpButtonPrefab;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InfoButtonManager : SingletonBehaviour<InfoButtonManager>
+{
+    public GameObject InfoButtonPrefab;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class ObstacleDB : ScriptableObject
+{
+    public Obstacle[] Parts;
+}

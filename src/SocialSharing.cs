@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SocialSharing : MonoBehaviour
+{
+    public ValueInt ScoreValue;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class ValueVector2 : Value<Vector2>
+{
+}

@@ -128,7 +128,7 @@ public static class Scenes
             Add<LivesDisplay>(icon, l => (l.LivesValue, l.PlayerLives, l.ImageLives, l.SpriteHasLife, l.SpriteLostLife) =
                 (i, lives, icon.GetComponent<Image>(), new Sprite { name = "HasLife" }, new Sprite { name = "LostLife" }));
         }
-        Add<TextInt>(Label("Score", playing, 540, 1820), t => t.Value = score);
+        Add<TextInt>(Label("PlayerScore", playing, 540, 1820), t => t.Value = score);
         Click(UI("Resume", panels[3].transform, 540, 960, 300, 150), Show(2), tennis.PlayButtonSound);
 
         var results = panels[4].transform;

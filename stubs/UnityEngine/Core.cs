@@ -115,6 +115,7 @@ namespace UnityEngine
             DestroyQueued();
             coroutines.Clear();
             Time.timeScale = 1;
+            Input.held = Input.was = false;
             PlayerPrefs.Save();
         }
 

@@ -206,7 +206,7 @@ public static class Scenes
     static BoxCollider Box(GameObject o, Vector3 size)
     {
         var box = o.AddComponent<BoxCollider>();
-        (box.size, box.center) = (size, new Vector3(0, size.y / 2, 0));
+        box.size = size;
         return box;
     }
 

@@ -17,10 +17,15 @@ public abstract class SceneTest : IDisposable
     }
 
     /// <summary>Runs the commands, one a line, and answers what they printed.</summary>
-    protected string Run(string commands)
+    protected string Run(string commands) => Printed(() =>
+    {
+        foreach (var command in commands.Split('\n')) Host.Run(command.Trim());
+    });
+
+    protected string Printed(Action action)
     {
         int start = output.ToString().Length;
-        foreach (var command in commands.Split('\n')) Host.Run(command.Trim());
+        action();
         return output.ToString()[start..];
     }
 

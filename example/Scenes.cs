@@ -100,6 +100,7 @@ public static class Scenes
 
         var ui = UI("Canvas", scene, 0, 0, 1080, 1920, false);
         var panels = states.Select(s => UI(s.name, ui.transform, 0, 0, 1080, 1920, false)).ToArray();
+        foreach (var panel in panels.Skip(1)) panel.SetActive(false);
         var panelManager = Add<PanelManager>(ui, p => (p.currentPanel, p.States, p.Panels) = (states[0], states, panels));
         var tennis = Add<TennisExperience>(Object("Tennis", scene), t =>
         {

@@ -100,8 +100,7 @@ public static class Scenes
 
         var ui = UI("Canvas", scene, 0, 0, 1080, 1920, false);
         var panels = states.Select(s => UI(s.name, ui.transform, 0, 0, 1080, 1920, false)).ToArray();
-        foreach (var panel in panels.Skip(1)) panel.SetActive(false);
-        var panelManager = Add<PanelManager>(ui, p => (p.currentPanel, p.States, p.Panels) = (states[0], states, panels));
+        PanelManager panelManager = null;
         var tennis = Add<TennisExperience>(Object("Tennis", scene), t =>
         {
             (t.UpdateIntro, t.UpdateCountdown, t.UpdatePlaying, t.UpdatePause, t.UpdateScore) = (states[0], states[1], states[2], states[3], states[4]);
@@ -138,6 +137,8 @@ public static class Scenes
         var leaderboard = Add<LeaderboardPanel>(Object("Leaderboard", results), l => l.ScoreDisplayPrefab = ScoreDisplay());
         (leaderboard.TopList, leaderboard.RelativeList) = (UI("TopList", results, 540, 1200, 1000, 800, false).transform, UI("RelativeList", results, 540, 500, 1000, 500, false).transform);
         Click(UI("Again", results, 540, 150, 300, 150), Show(1), tennis.PlayCountdownMusic);
+        // Made after the panels, so their parts start before it hides them.
+        panelManager = Add<PanelManager>(Object("PanelManager", ui.transform), p => (p.currentPanel, p.States, p.Panels) = (states[0], states, panels));
 
         scene.gameObject.SetActive(true);
     }

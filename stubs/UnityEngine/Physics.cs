@@ -10,10 +10,10 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public Vector3 center, size = Vector3.one;
+        public Vector3 size = Vector3.one;
 
-        /// <summary>Axis-aligned: the box's rotation is left out.</summary>
-        public Bounds bounds => new(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
+        /// <summary>Centred on the object and axis-aligned: the box's rotation is left out.</summary>
+        public Bounds bounds => new(transform.position, Vector3.Scale(size, transform.lossyScale));
     }
 
     public class BoxCollider : Collider { }
@@ -84,8 +84,8 @@ namespace UnityEngine
     /// <summary>Perspective, with the Screen's size.</summary>
     public class Camera : Component
     {
-        public float fieldOfView = 60;
-        float Tan => MathF.Tan(fieldOfView * MathF.PI / 360);
+        // A 60 degree vertical field of view.
+        static float Tan => MathF.Tan(MathF.PI / 6);
         float Aspect => (float)Screen.width / Screen.height;
 
         Vector3 View(Vector3 p) => new((2 * p.x / Screen.width - 1) * Tan * Aspect, (2 * p.y / Screen.height - 1) * Tan, 1);

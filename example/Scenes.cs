@@ -134,17 +134,6 @@ public static class Scenes
         var results = panels[4].transform;
         tennis.ScreenShotScore = Label("ScreenShotScore", results, 540, 1700).AddComponent<TextInt>();
         tennis.Sharing = Object("Sharing", results).AddComponent<SocialSharing>();
-        var leaderboard = Add<LeaderboardPanel>(Object("Leaderboard", results), l => l.ScoreDisplayPrefab = ScoreDisplay());
-        (leaderboard.TopList, leaderboard.RelativeList) = (UI("TopList", results, 540, 1200, 1000, 800, false).transform, UI("RelativeList", results, 540, 500, 1000, 500, false).transform);
-        Click(UI("Again", results, 540, 150, 300, 150), Show(1), tennis.PlayCountdownMusic);
-        // Made after the panels, so their parts start before it hides them.
-        panelManager = Add<PanelManager>(Object("PanelManager", ui.transform), p => (p.currentPanel, p.States, p.Panels) = (states[0], states, panels));
-
-        scene.gameObject.SetActive(true);
-    }
-
-    static GameObject ScoreDisplay()
-    {
         var display = UI("ScoreDisplay", prefabs, 0, 0, 1000, 80, false).AddComponent<ScoreDisplay>();
         var row = display.transform;
         (display.LabelPosition, display.LabelName) = (Label("Position", row, -450, 0).GetComponent<Text>(), Label("Name", row, -200, 0).GetComponent<Text>());
@@ -153,7 +142,13 @@ public static class Scenes
         display.InputName.onEndEdit.AddListener(display.OnNameEntered);
         display.InputOrg.onEndEdit.AddListener(display.OnOrgEntered);
         (display.NameEdit, display.OrgEdit) = (UI("NameEdit", row, -50, 0, 40, 40), UI("OrgEdit", row, 300, 0, 40, 40));
-        return display.gameObject;
+        var leaderboard = Add<LeaderboardPanel>(Object("Leaderboard", results), l => l.ScoreDisplayPrefab = display.gameObject);
+        (leaderboard.TopList, leaderboard.RelativeList) = (UI("TopList", results, 540, 1200, 1000, 800, false).transform, UI("RelativeList", results, 540, 500, 1000, 500, false).transform);
+        Click(UI("Again", results, 540, 150, 300, 150), Show(1), tennis.PlayCountdownMusic);
+        // Made after the panels, so their parts start before it hides them.
+        panelManager = Add<PanelManager>(Object("PanelManager", ui.transform), p => (p.currentPanel, p.States, p.Panels) = (states[0], states, panels));
+
+        scene.gameObject.SetActive(true);
     }
 
     static Transform Begin()

@@ -31,8 +31,6 @@ public abstract class SceneTest : IDisposable
 
     protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
 
-    protected static Vector3 Position(string name) => Host.Find(name).transform.position;
-
     /// <summary>Quits and loads the scene again, PlayerPrefs read back from their file.</summary>
     protected void Reload(string scene)
     {

@@ -97,7 +97,8 @@ public class WheelchairTests : SceneTest
         var end = cone.transform.position;
         Assert.True((end - start).magnitude > 0.1f);
         Assert.Equal(start.y, end.y, 4);
-        Assert.Equal((end.x, end.z), (Position("SelectionHandle").x, Position("SelectionHandle").z));
+        var handle = Host.Find("SelectionHandle").transform.position;
+        Assert.Equal((end.x, end.z), (handle.x, handle.z));
 
         Run("down 540 400\nmove 640 500\nup");
         Assert.Equal(end, cone.transform.position);

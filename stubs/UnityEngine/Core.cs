@@ -72,8 +72,6 @@ namespace UnityEngine
         internal bool awake, enabled, started;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         internal Component Copy() => (Component)MemberwiseClone();
     }
 

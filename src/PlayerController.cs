@@ -157,7 +157,7 @@ public class PlayerController : MonoBehaviour
             // Pitch and roll are cleared so only yaw follows the stick.
             controlLocalEuler.x = 0.0f;
             controlLocalEuler.z = 0.0f;
-            ControlledObject.transform.localEulerAngles = controlLocalEuler;
+            ControlledObject.transform.eulerAngles = controlLocalEuler;
 
             DrivingVector = SelectedReferenceTransform.TransformVector(DrivingInput);
             ControlledBody.velocity = DrivingVector * WheelChairSpeed.value;

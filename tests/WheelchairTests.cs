@@ -170,6 +170,7 @@ public class WheelchairTests : SceneTest
         Run("down 540 400\nmove 540 500\nwait 0.1");
 
         Assert.True(Chair.position.x > 0.02f && Math.Abs(Chair.position.z) < 0.01f);
+        Assert.Equal(90, Chair.eulerAngles.y, 0);
     }
 
     [Fact]

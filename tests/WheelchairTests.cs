@@ -89,6 +89,8 @@ public class WheelchairTests : SceneTest
     {
         Run("found\nwait 0.1\ntap PlacementButton(Clone)\nwait 0.1");
         var cone = Placed[0];
+        // Placement is at a random spot on the circle; the near side of it lies under the joystick.
+        cone.transform.localPosition = Vector3.forward;
         var start = cone.transform.position;
         Run($"down {ScreenPoint(cone)}");
         Assert.Equal(start.y + 0.1f, cone.transform.position.y, 4);

@@ -242,7 +242,7 @@ public class TennisExperience : SingletonBehaviour<TennisExperience>
         }
 
         BallStartLocation = BallSpawnArea.transform.position + startPosition;
-        TennisBall = GameObject.Instantiate(TennisBallPrefab) as GameObject;
+        TennisBall = GameObject.Instantiate(TennisBallPrefab);
         TennisBall tb = TennisBall.GetComponent<TennisBall>();
         tb.StartPosition = BallStartLocation;
         tb.TargetPosition = MovementTarget.transform.position;

@@ -7,7 +7,7 @@ public class SetCurrentMode : MonoBehaviour
 	public void OnSetMode()
     {
         // The current experience must be a WheelchairExperience, or the cast yields null.
-        var wc = SingletonBehaviour<DrariZoApp>.Instance.CurrentExperience as WheelchairExperience;
+        var wc = DrariZoApp.Instance.CurrentExperience as WheelchairExperience;
         wc.SetMode(Mode);
     }
 }

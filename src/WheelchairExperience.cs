@@ -90,10 +90,10 @@ public class WheelchairExperience : TrackedExperience
     public override void OnTrackingFound(bool showIntro)
     {
         // Points the shared info and help buttons at this experience's prefabs.
-        SingletonBehaviour<InfoButtonManager>.Instance.InfoButtonPrefab =
+        InfoButtonManager.Instance.InfoButtonPrefab =
             this.InfoExperiencePrefab;
 
-        SingletonBehaviour<HelpButtonManager>.Instance.HelpButtonPrefab =
+        HelpButtonManager.Instance.HelpButtonPrefab =
             this.HelpExperiencePrefab;
         // Restarting here keeps time spent untracked out of the mode totals.
         StartModeTime = Time.realtimeSinceStartup;
@@ -116,7 +116,7 @@ public class WheelchairExperience : TrackedExperience
     {
         // Mode time is logged only when Firebase is available. The timer is not reset here;
         // OnTrackingFound resets it.
-        if (SingletonBehaviour<DrariZoApp>.Instance.FirebaseAvailable)
+        if (DrariZoApp.Instance.FirebaseAvailable)
         {
             if (CurrentMode == EditMode)
             {

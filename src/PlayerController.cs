@@ -153,11 +153,11 @@ public class PlayerController : MonoBehaviour
             Quaternion rotation = Quaternion.LookRotation(control, Vector3.up);
             // WheelChairRotation is a per-frame blend factor: 0 never turns, 1 snaps to the stick
             // direction at once.
-            Vector3 controlLocalEuler = Quaternion.Lerp(ControlledObject.transform.rotation, rotation, WheelChairRotation.value).eulerAngles;
+            Vector3 controlEuler = Quaternion.Lerp(ControlledObject.transform.rotation, rotation, WheelChairRotation.value).eulerAngles;
             // Pitch and roll are cleared so only yaw follows the stick.
-            controlLocalEuler.x = 0.0f;
-            controlLocalEuler.z = 0.0f;
-            ControlledObject.transform.eulerAngles = controlLocalEuler;
+            controlEuler.x = 0.0f;
+            controlEuler.z = 0.0f;
+            ControlledObject.transform.eulerAngles = controlEuler;
 
             DrivingVector = SelectedReferenceTransform.TransformVector(DrivingInput);
             ControlledBody.velocity = DrivingVector * WheelChairSpeed.value;
@@ -167,10 +167,10 @@ public class PlayerController : MonoBehaviour
             if (autoTurn) 
             {
                 Quaternion controlRotation = Quaternion.LookRotation(Vector3.forward, Vector3.up);
-                Vector3 controlLocalEuler = Quaternion.Lerp(ControlledObject.transform.rotation, controlRotation, WheelChairRotation.value * 1.0f).eulerAngles;
-                controlLocalEuler.x = 0.0f;
-                controlLocalEuler.z = 0.0f;
-                ControlledObject.transform.eulerAngles = controlLocalEuler;
+                Vector3 controlEuler = Quaternion.Lerp(ControlledObject.transform.rotation, controlRotation, WheelChairRotation.value * 1.0f).eulerAngles;
+                controlEuler.x = 0.0f;
+                controlEuler.z = 0.0f;
+                ControlledObject.transform.eulerAngles = controlEuler;
             }
 
             DrivingVector = Vector3.zero;
